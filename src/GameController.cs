@@ -384,9 +384,19 @@ public class GameController : MonoBehaviour {
 
 	private void ToggleLevel() {
 		// Exact comparisons hold because only 1, 0.5 and 1.5 are ever assigned. The new
-		// coefficient applies from the next snack interval.
+		// coefficient applies from the next gold-tub interval.
 		IntervalCoef = IntervalCoef == 1f ? 0.5f : 1f;
 		GetComponent<AudioSource>().pitch = GetComponent<AudioSource>().pitch == 1 ? 1.5f : 1;
+	}
+
+	/// <summary>
+	/// ポーズ/解除する
+	/// </summary>
+	private void TogglePause() {
+		Const.isPaused = !Const.isPaused;
+		Time.timeScale = Const.isPaused ? 0f : 1f;
+		pauseCloud.SetActive(Const.isPaused);
+		PauseBGM();
 	}
 
 	private void PauseToMenu() {

@@ -32,8 +32,8 @@ public class UIRootScale : MonoBehaviour
 			return;
 
 		int height = manualHeight;
-		// hw above 1 means the screen is narrower than 1280x720, e.g. 1280x1024 gives 1.25, so
-		// height grows to 900 to keep the full width visible.
+		// hw above 1 means the screen is narrower than 1280x720, e.g. 1280x1024 gives about 1.42, so
+		// height grows to 1024 to keep the full width visible.
 		float hw = (float)(Screen.height * manualWidth) / (float)(Screen.width * manualHeight);
 		if (hw > 1.0f)
 		{
