@@ -58,7 +58,7 @@ public static class Program {
 			default:
 				return "unknown command: " + line;
 			}
-		} catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is FormatException) {
+		} catch (Exception e) {
 			return "cannot run '" + line + "': " + e.Message;
 		}
 	}

@@ -132,13 +132,14 @@ namespace UnityEngine {
 		static HashSet<(GameObject, GameObject)> contacts = new HashSet<(GameObject, GameObject)>();
 
 		public static void Load(string name) {
+			var build = scenes[name];
 			foreach (var root in objects.Where(o => o.transform.parent == null && o.activeSelf).ToList()) Disable(root);
 			objects.Clear();
 			doomed.Clear();
 			contacts.Clear();
 			level = null;
 			scene = name;
-			scenes[name]();
+			build();
 		}
 
 		public static void Frame(float dt) {
