@@ -252,10 +252,9 @@ public class GameController : MonoBehaviour {
 		ray = myCamera.ScreenPointToRay( t.position );
 		 
 		//レイを投射して情報を受け取る
-		if( Physics.Raycast( ray.origin, ray.direction, out hit, Mathf.Infinity ) )
+		// Only touches that hit the 3D ground collider steer the player.
+		if( Physics.Raycast( ray.origin, ray.direction, out hit, Mathf.Infinity ) && hit.collider.gameObject.name == "Ground3D_forControl" )
 		{
-			// Only touches that hit the 3D ground collider steer the player.
-			if (hit.collider.gameObject.name != "Ground3D_forControl") return;
 			 Vector2 wPos = myCamera.WorldToScreenPoint( player.transform.position);  
 			 Vector2 vec2 = Input.GetTouch( 0 ).position;
 			 

@@ -91,7 +91,7 @@ public class Player : MonoBehaviour {
 	}
 
 	void Stretch(bool stat){
-		myAnimator.SetBool ("Stretch", true);
+		myAnimator.SetBool ("Stretch", stat);
 	}
 
 	void Sleep(){

@@ -58,8 +58,8 @@ public class MenuTests : SceneTest {
 		var animator = Get<Animator>("Player");
 		Run("send Player Stretch true", "send Player Sleep");
 		Assert.True(animator.GetBool("Stretch") && player.RestStat && animator.GetBool("Rest") && Get<Rigidbody2D>("Player").isKinematic);
-		Run("send Player GetUp");
-		Assert.False(player.RestStat || animator.GetBool("Rest") || Get<Rigidbody2D>("Player").isKinematic);
+		Run("send Player GetUp", "send Player Stretch false");
+		Assert.False(animator.GetBool("Stretch") || player.RestStat || animator.GetBool("Rest") || Get<Rigidbody2D>("Player").isKinematic);
 		Run("send Player Sleep", "axis 1", "frames 10");
 		Assert.False(player.RestStat || animator.GetBool("Rest"));
 	}
