@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-6: the game scene's start and play.
+// The game scene's start and play.
 public class GameTests : SceneTest {
 	static readonly Quaternion upright = new Quaternion(0, 0, 0, 1);
 

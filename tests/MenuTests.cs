@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7-14: pause, level, rest, the game-over screen, help, UI scaling, draw order and the life gauge.
+// Pause, level, rest, the game-over screen, help, UI scaling, draw order and the life gauge.
 public class MenuTests : SceneTest {
 	[Fact]
 	public void PauseStopsPlayAndShowsTheAsleepSpritesUntilResumed() {
