@@ -13,9 +13,9 @@ public class Player : MonoBehaviour {
 	public GameObject ouchPrefab;
 	public LifeGauge lifeGauge;
 	public Sprite[] asleepRight;
-	public Sprite            [] asleepLeft;
-	Sprite[]         asleepQchan;
-    private SpriteRenderer sr;
+	public Sprite[] asleepLeft;
+	Sprite[] asleepQchan;
+	private SpriteRenderer sr;
 	private float lastRealTime;
 	private float deltaRealTime;
 	private float fsec;
