@@ -183,7 +183,7 @@ public class GameController : MonoBehaviour {
 				PotatoPrefab = PotatoPrefab_pack;	
 			}
 
-			GameObject PotatoObj = (GameObject)Instantiate(
+			Instantiate(
 				PotatoPrefab,
 				new Vector3(Random.Range(-3.0f, 3.0f), 10.0f, 0),
 				// ランダム回転を加える。
@@ -271,10 +271,10 @@ public class GameController : MonoBehaviour {
 		}
 
 }
-		float isKeyDown = Input.GetAxis("Horizontal");
+		float keyInputH = Input.GetAxis("Horizontal");
 		// Nonzero keyboard input overrides touch input.
-		if (isKeyDown != 0) {
-			inputH = isKeyDown;
+		if (keyInputH != 0) {
+			inputH = keyInputH;
 		}
 		
 		// Walk is also sent when inputH is 0, which stops the player.
